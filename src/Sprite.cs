@@ -244,6 +244,7 @@ public class Sprite : BaseMonoBehaviour
     [ContextMenu("DebugPrint")]
     public void DebugPrint()
     {
+        Debug.Log("Sprite " + _imageRegion.name + " " + _imageRegion.width + "x" + _imageRegion.height + " shader " + shader.name);
     }
     #endregion
 

@@ -130,4 +130,21 @@ public class TextSprite : BaseMonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Calculates the width of characters start to end-1 of that line of the text, from the font's
+    /// advances.
+    /// </summary>
+    /// <returns>The width.</returns>
+    public float CalculateWidth(int start, int end, int line)
+    {
+        string lineText = _text.Split(new string[]{"\n"},StringSplitOptions.None)[line];
+        float width = 0;
+        foreach(CharInfo c in _font.GetCharInfos(lineText.Substring(start,end - start)))
+        {
+            width += c.advance;
+        }
+
+        return width;
+    }
+
 }

@@ -9,7 +9,7 @@ public class UITextInput : BaseMonoBehaviour
     private bool _active = false;
 
     public string defaultText=string.Empty;
-    public NativeTextSprite textSprite;
+    public TextSprite textSprite;
     public Sprite curso;
 
     [HideInInspector]
@@ -121,7 +121,7 @@ public class UITextInput : BaseMonoBehaviour
                 }
 
                 focusedTextInputInstance = this;
-                textSprite.text = _text;
+                text = _text;
                 SetCursoTo(textSprite.text.Length);
                 // Opening the keyboard with the current text lets Update compare the keyboard's
                 // text against it later.
@@ -257,6 +257,7 @@ public class UITextInput : BaseMonoBehaviour
             if(_keyboard.text != text)
             {
                 text=_keyboard.text;
+                PlayInputSound();
             }
 
             if(!_keyboard.active)
