@@ -26,8 +26,8 @@ public class SpriteAnimation : BaseMonoBehaviour {
     /// </summary>
     public event System.Action<int> delegateSequenceMiddle;
     /// <summary>
-    /// Raised with the sequence name when a sequence reaches its end, after the next queued
-    /// sequence (if any) has started.
+    /// Raised with the name of the sequence that reached its end, after the next queued sequence
+    /// (if any) has started.
     /// </summary>
     public System.Action<string> delegateSequenceEnd;
 
@@ -254,13 +254,16 @@ public class SpriteAnimation : BaseMonoBehaviour {
             // after a long frame.
             if(_timeCount > frameDuration)
             {
+                bool queuedStarted = false;
                 if(isLastFrame)
                 {
-                    // Starting a queued sequence sets the frame index to 0; ToNextFrame below then
-                    // moves on to frame 1, so that sequence's frame 0 is shown only until then.
+                    // Starting a queued sequence shows its frame 0 and resets the time, so that
+                    // frame is not stepped past below.
+                    string endedName = currentSequenceName;
+                    queuedStarted = _queueList.Count > 0;
                     CheckQueueAndPlay();
                     if(delegateSequenceEnd != null)
-                        delegateSequenceEnd(currentSequenceName);
+                        delegateSequenceEnd(endedName);
                 }
                 else{
                     if(delegateSequenceMiddle != null)
@@ -268,7 +271,7 @@ public class SpriteAnimation : BaseMonoBehaviour {
                 }
 
                 // Checked again because a handler may have called Stop.
-                if(_isPlaying)
+                if(_isPlaying && !queuedStarted)
                 {
                     sprite.SetImageRegion(ToNextFrame());
 

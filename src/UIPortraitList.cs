@@ -140,15 +140,17 @@ public class UIPortraitList : BaseMonoBehaviour {
                 return 0;
 
             float len = 0;
-            // Fraction of the scroll range already moved past: with 20 scrolled off the top and
-            // centers 80 apart, progress is 0.25.
+            // Fraction of the scroll range (content height less view height) already moved past:
+            // with 20 scrolled off the top of a view 100 high and content 180 high, progress is
+            // 0.25. Content that just fills the view has no range.
             if((len = LengthOfFirstItemExceedBounds)<0)
                 return 0;
 
 
             float firstY = container[0].transform.position.y;
             float lastY = container[container.Count - 1].transform.position.y;
-            return len/(firstY - lastY);
+            float range = firstY - lastY + _itemSize - rectangle.LossyBounds.height;
+            return range > 0 ? len/range : 0;
         }
     }
 }

@@ -124,8 +124,9 @@ public class UITextInput : BaseMonoBehaviour
                 text = _text;
                 SetCursoTo(textSprite.text.Length);
                 // Opening the keyboard with the current text lets Update compare the keyboard's
-                // text against it later.
-                _keyboard = TouchScreenKeyboard.Open(text);
+                // text against it later. A password field gets a secure keyboard without
+                // autocorrection.
+                _keyboard = TouchScreenKeyboard.Open(text,TouchScreenKeyboardType.Default,!_isPassword,false,_isPassword);
             }
             else
             {

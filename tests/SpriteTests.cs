@@ -155,11 +155,14 @@ public class SpriteTests
     public void AnimationQueueRules()
     {
         SpriteAnimation animation = Animation();
+        List<string> ended = new List<string>();
+        animation.delegateSequenceEnd += ended.Add;
         animation.PlayQueued("jump");
         Assert.Equal("d", animation.sprite.imageRegion.name);
         animation.PlayQueued("walk", 2);
         Assert.Equal("e", Step(animation));
-        Assert.Equal("b", Step(animation));
+        Assert.Equal(new[] { "a", "b" }, new[] { Step(animation), Step(animation) });
+        Assert.Equal(new[] { "jump" }, ended);
         Assert.Equal("walk", animation.currentSequenceName);
 
         animation.Play("jump", SpriteAnimation.PlayMode.StopQueue);

@@ -81,6 +81,8 @@ public class TextTests
         Assert.Equal("***", input.textSprite.text);
         input.active = true;
         Assert.Equal("***", input.textSprite.text);
+        Assert.True(Host.keyboard.secure);
+        Assert.False(Host.keyboard.autocorrection);
 
         float left = input.textSprite.Position.x;
         Assert.Equal(left + 27, input.curso.Position.x);

@@ -126,8 +126,12 @@ public class TouchTests
         list.MoveChildren(30);
         Assert.Equal(30, list.LengthOfFirstItemExceedBounds);
         Assert.Equal(-20, list.LengthOfLastItemExceedBounds);
-        Assert.Equal(0.25f, list.progress);
+        Assert.Equal(0.6f, list.progress);
+        list.MoveChildren(20);
+        Assert.Equal(1, list.progress);
 
+        list.ItemSize = 20;
+        Assert.Equal(0, list.progress);
         list.ItemSize = 10;
         Assert.Equal(45, list.container[0].transform.position.y);
         Assert.False(list.isContentFillViewPort);
@@ -165,7 +169,7 @@ public class TouchTests
 
         Drag(10);
         Assert.Equal(new[] { "start" }, _log);
-        Assert.Equal(10 / 120f, progress[0]);
+        Assert.Equal(10 / 50f, progress[0]);
         Assert.Equal(30, list.LengthOfFirstItemExceedBounds, 3);
         Host.Step(0.1f);
         Assert.Equal(47, list.LengthOfFirstItemExceedBounds, 3);

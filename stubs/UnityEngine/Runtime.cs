@@ -51,16 +51,27 @@ namespace UnityEngine
         public static Touch[] touches{ get{ return _touches; } internal set{ _touches = value; } }
     }
 
+    public enum TouchScreenKeyboardType
+    {
+        Default
+    }
+
     public class TouchScreenKeyboard
     {
         public string text;
         public bool active;
+        /// <summary>
+        /// How the device was asked to open it; not Unity's API.
+        /// </summary>
+        public bool autocorrection, secure;
 
-        public static TouchScreenKeyboard Open(string text)
+        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure)
         {
             TouchScreenKeyboard keyboard = new TouchScreenKeyboard();
             keyboard.text = text;
             keyboard.active = true;
+            keyboard.autocorrection = autocorrection;
+            keyboard.secure = secure;
             Host.keyboard = keyboard;
             return keyboard;
         }
