@@ -77,7 +77,6 @@ public class UIPortraitList : BaseMonoBehaviour {
                 return 0;
             
             float firstY = container[0].transform.position.y;
-            float lastY = container[container.Count - 1].transform.position.y;
             
             Rect rect = rectangle.LossyBounds;
 
@@ -119,7 +118,6 @@ public class UIPortraitList : BaseMonoBehaviour {
             if(container.Count == 0)
                 return 0;
 
-            float firstY = container[0].transform.position.y;
             float lastY = container[container.Count - 1].transform.position.y;
             
             Rect rect = rectangle.LossyBounds;
