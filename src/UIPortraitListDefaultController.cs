@@ -15,7 +15,6 @@ public class UIPortraitListDefaultController : BaseMonoBehaviour {
     /// 移动速度.
     /// </summary>
     private float _movingV = 0;
-    private bool _moved = false;
     private Status _status = Status.Stop;
     
     /// <summary>
@@ -120,8 +119,7 @@ public class UIPortraitListDefaultController : BaseMonoBehaviour {
                 return ;
 
             float exceedBoundsLength = list.LengthOfFirstItemExceedBounds;
-            bool fillViewport = list.isContentFillViewPort;
-            if(!fillViewport || exceedBoundsLength < 0)
+            if(!list.isContentFillViewPort || exceedBoundsLength < 0)
             {
                 
                 // The return speed is proportional to the overflow: 10 units over the edge gives a
