@@ -8,7 +8,6 @@ using System;
 [RequireComponent(typeof(MeshFilter))]
 public class TextSprite : BaseMonoBehaviour
 {
-    /// Fields
     [SerializeField]
     private TextFont _font;
 
